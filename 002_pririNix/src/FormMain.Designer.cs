@@ -1,5 +1,3 @@
-using Gma.Windows;
-
 namespace pririNix
 {
     partial class FormMain : System.Windows.Forms.Form

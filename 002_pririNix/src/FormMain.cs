@@ -1,6 +1,3 @@
-using AppCore;
-using Gma.Windows;
-using Gma.Windows.DllModular;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -28,6 +25,12 @@ namespace pririNix
             try
             {
                 this.Text += (Program.IsRunningAsAdministrator()) ? " 【管理者】" : "";
+
+                if (!Directory.Exists(Path.GetDirectoryName(Config.INI_FILE)))
+                {
+                    // 設定フォルダ作成
+                    Directory.CreateDirectory(Path.GetDirectoryName(Config.INI_FILE));
+                }
 
                 try
                 {
@@ -170,6 +173,7 @@ namespace pririNix
                 {
                     Config.CLOSE_AD = true;
                 }
+                timer1.Start();
 
                 tabControl1.DrawMode = TabDrawMode.OwnerDrawFixed;
                 tabControl1.DrawItem += new DrawItemEventHandler(ControlGroup_DrawItem);
@@ -243,19 +247,19 @@ namespace pririNix
 
             switch (module.Info.Category)
             {
-                case nortevikCommon.ModuleCategory.Booster:
+                case nortevikCommon.ModuleCategory.Execute:
                     tabPage1.BackColor = System.Drawing.Color.Lime;
                     break;
 
-                case nortevikCommon.ModuleCategory.Builder:
+                case nortevikCommon.ModuleCategory.Util:
                     tabPage1.BackColor = System.Drawing.Color.LightSteelBlue;
                     break;
 
-                case nortevikCommon.ModuleCategory.Setting:
+                case nortevikCommon.ModuleCategory.Contents:
                     tabPage1.BackColor = System.Drawing.Color.LightGray;
                     break;
 
-                case nortevikCommon.ModuleCategory.Other:
+                case nortevikCommon.ModuleCategory.Event:
                     tabPage1.BackColor = System.Drawing.Color.LightPink;
                     break;
             }
