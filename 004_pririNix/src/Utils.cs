@@ -1,5 +1,7 @@
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
+using Microsoft.Win32;
 
 namespace pririNix
 {
@@ -45,6 +47,39 @@ namespace pririNix
             value = textBox.Text;
             form.Dispose();
             return dialogResult;
+        }
+
+        /// <summary>
+        /// CurrentMajorVersionNumber is 10 from Windows 10 on; older systems and other platforms
+        /// have no such value.
+        /// </summary>
+        public static bool IsWindows10()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion"))
+            {
+                return key != null && key.GetValue("CurrentMajorVersionNumber") is int major && major == 10;
+            }
+        }
+
+        /// <summary>
+        /// A module's own settings file: &lt;module&gt;.ini in the folder of Config.INI_FILE.
+        /// </summary>
+        private static string ModuleIniFile(string module)
+        {
+            return Path.Combine(Path.GetDirectoryName(Config.INI_FILE), module + ".ini");
+        }
+
+        public static void SaveModuleIni(string module, string section, string key, string value)
+        {
+            IniUtil.SetIniValue(section, key, value, ModuleIniFile(module));
+        }
+
+        /// <summary>
+        /// A missing key gives "".
+        /// </summary>
+        public static string LoadModuleIni(string module, string section, string key)
+        {
+            return IniUtil.GetIniValue(section, key, ModuleIniFile(module));
         }
     }
 }

@@ -7,6 +7,8 @@ typedef int BOOL;                                   /* Win32 BOOL: 4 bytes */
 typedef void *HWND;
 typedef intptr_t LPARAM;
 typedef struct { int left, top, right, bottom; } RECT;
+typedef struct { int x, y; } POINT;
+typedef struct { unsigned length, flags, showCmd; POINT ptMinPosition, ptMaxPosition; RECT rcNormalPosition; } WINDOWPLACEMENT;
 typedef BOOL (*WNDENUMPROC)(HWND, LPARAM);
 
 /* No windows to enumerate: the callback is never called, enumeration "completes". */
@@ -25,3 +27,9 @@ BOOL GetWindowRect(HWND hwnd, RECT *rect)
 }
 
 BOOL MoveWindow(HWND hwnd, int x, int y, int width, int height, BOOL repaint) { return 0; }
+
+BOOL GetWindowPlacement(HWND hwnd, WINDOWPLACEMENT *placement) { return 0; }
+
+BOOL SetWindowText(HWND hwnd, const char *text) { return 0; }
+
+BOOL SetWindowPos(HWND hwnd, HWND insert_after, int x, int y, int cx, int cy, unsigned flags) { return 0; }
