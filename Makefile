@@ -2,6 +2,7 @@
 SHELL := /bin/bash
 export MONO_IOMAP := all
 export LD_LIBRARY_PATH := $(CURDIR)/bin
+export PATH := $(CURDIR)/stubs/explorer:$(PATH)
 XUNIT := $(HOME)/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 XVFB := xvfb-run -a -s "-screen 0 1280x1024x24"
 
