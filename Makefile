@@ -11,10 +11,12 @@ build:
 	dotnet build tests/pririNix.Tests.csproj -nologo -v q
 
 test: build
-	set -o pipefail; $(XVFB) mono $(XUNIT) tests/bin/pririNix.Tests.dll -noshadow | tee bin/test.log; status=$$?; \
+	bash stubs/servers/start.sh
+	set -o pipefail; $(XVFB) mono $(XUNIT) tests/bin/pririNix.Tests.exe -noshadow | tee bin/test.log; status=$$?; \
 	awk '/Total: /{gsub(",",""); print $$3-$$7-$$9 " passed, " $$7 " failed, " $$9 " skipped"}' bin/test.log; exit $$status
 
 start: build
+	bash stubs/servers/start.sh
 	if [ -n "$$DISPLAY" ]; then mono bin/pririNix.exe; else $(XVFB) mono bin/pririNix.exe; fi
 
 .PHONY: build test start

@@ -115,7 +115,6 @@ public class PririNixTests
         }
     }
 
-#if MODULES
     [Fact]
     public void TheWindowHasATabPerModuleInOrderThenAboutAndConfig()
     {
@@ -131,8 +130,7 @@ public class PririNixTests
         {
             Assert.Empty(ui.Shown);
             TabControl tabs = Ui.Field<TabControl>(main, "tabControl1");
-            var expected = main.moduleList.Select(m => m.Info.TabTitle).ToArray();
-            Assert.Equal(expected, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
+            Assert.Equal(new[] { "ウィンドウ", "Server", "About", "Config" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
             Assert.Equal(new[] { 1, 6, 998, 999 }, main.moduleList.Select(m => m.Info.TabIndex));
             Assert.Equal(new[] { Color.LightSteelBlue, Color.Lime, Color.LightPink, Color.LightGray }, tabs.TabPages.Cast<TabPage>().Select(t => t.BackColor));
             Assert.EndsWith(" 【管理者】", main.Text);
@@ -143,7 +141,6 @@ public class PririNixTests
         }
     }
 
-#endif
     [Fact]
     public void AModuleWithoutItsClassIsListedAsFailed()
     {

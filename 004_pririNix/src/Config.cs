@@ -31,6 +31,11 @@ namespace pririNix
         /// This starts as an empty string, not null.
         /// </summary>
         public static string KEY_USER = string.Empty;
+        /// <summary>
+        /// The two single files that the backup takes from the game's user folder.
+        /// </summary>
+        public static string FILE_SCRIPT = "script.txt";
+        public static string FILE_DEFAULT = "default.txt";
         public static bool CLOSE_AD = true;
     }
 }

@@ -115,6 +115,8 @@ namespace nortevikServerState
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 DateTime dateTime2 = DateTime.Now;
                 DateTime d = Convert.ToDateTime(response.Headers["Date"].ToString());
+                // The connection goes back to the pool; an open response holds one of the two per host.
+                response.Close();
                 // The whole round trip is added to the server time, and the result is compared
                 // with the send moment. For example, a request sent at 12:00:00.000, a reply at
                 // 12:00:00.400 and a Date header of 12:00:05 give d = 12:00:05.400 and _diff = 5.4
