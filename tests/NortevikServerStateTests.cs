@@ -33,6 +33,8 @@ public class NortevikServerStateTests : IDisposable
 
     public void Dispose()
     {
+        // A request left running would meet the next test's clock files; under Mono one that times out holds a connection for good.
+        Assert.True(worker == null || Ui.WaitFor(() => !worker.IsBusy));
         using (RegistryKey key = Registry.CurrentUser.CreateSubKey(GameKey))
         {
             if (savedPath == null) key.DeleteValue("ExecutablePath", false); else key.SetValue("ExecutablePath", savedPath);
@@ -43,10 +45,14 @@ public class NortevikServerStateTests : IDisposable
         Directory.Delete(dir, true);
     }
 
+    /// <summary>The worker of the form last opened, whose Load starts a request.</summary>
+    static System.ComponentModel.BackgroundWorker worker;
+
     static Form Open()
     {
         var m = new pririNix.nortevikServerState.cnortevikServerState();
         Assert.Equal(nortevikCommon.ModuleCategory.Execute, m.Info.Category);
+        worker = Ui.Field<System.ComponentModel.BackgroundWorker>(m.ModuleForm, "backgroundWorker1");
         m.ModuleForm.Show();
         return m.ModuleForm;
     }

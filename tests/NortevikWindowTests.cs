@@ -27,7 +27,13 @@ public class NortevikWindowTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    Process Start() => Process.Start(new ProcessStartInfo(Path.Combine(dir, "TargetProcess"), "60") { UseShellExecute = false });
+    /// <summary>Starts a TargetProcess and returns once the process list, which the module reads, holds it.</summary>
+    Process Start()
+    {
+        Process p = Process.Start(new ProcessStartInfo(Path.Combine(dir, "TargetProcess"), "60") { UseShellExecute = false });
+        Assert.True(Ui.WaitFor(() => Process.GetProcessesByName("TargetProcess").Any(q => q.Id == p.Id)));
+        return p;
+    }
 
     /// <summary>The module's form as the program creates and shows it.</summary>
     static Form Open()
