@@ -69,7 +69,6 @@ public class NortevikServerStateTests : IDisposable
             Assert.True(Ui.WaitFor(() => server.ForeColor == Color.Black));
             Assert.Matches(@"^\d\d:\d\d:\d\d\.\d\d\d$", server.Text);
             Button run = Ui.Field<Button>(f, "btn_run");
-            var worker = Ui.Field<System.ComponentModel.BackgroundWorker>(f, "backgroundWorker1");
             foreach (int offset in new[] { 3600, -7200, 90 })
             {
                 // The button's text follows the request at the next tick.
