@@ -88,10 +88,13 @@ public class PririNixTests
     [Theory]
     [InlineData("wrong", "パスワードが違います。終了します。")]
     [InlineData("cancel", "パスワードが入力されていません。終了します。")]
+    [InlineData("unreadable", "暗号キーまたはパスワードの読み込みに失敗しました。終了します。")]
     public void AWrongPasswordOrCancelEndsTheProgram(string answer, string message)
     {
         string dir = NewInstall();
         WriteIni("k1", "True", "pw");
+        // A stored key that no longer decrypts leaves the password unchecked.
+        if (answer == "unreadable") IniUtil.SetIniValue("config", "key", "AAAA", Config.INI_FILE);
         var info = new ProcessStartInfo("mono", $"\"{typeof(PririNixTests).Assembly.Location}\" {answer} \"{dir}\"")
         { UseShellExecute = false, RedirectStandardOutput = true };
         using (Process child = Process.Start(info))
@@ -107,8 +110,8 @@ public class PririNixTests
     {
         Config.INI_FILE = args[1] + @"\_Conf\pririNix.ini";
         Config.MODULE_PATH = Path.Combine(args[1], "module");
-        Action<Form> print = f => { Console.WriteLine(Ui.Message(f)); Ui.Click(f, "OK"); };
-        using (var ui = new Ui(args[0] == "wrong" ? Type("bad", "OK") : Type("", "Cancel"), print))
+        Action<Form> print = f => { Console.WriteLine(Ui.Message(f)); Ui.Click(f, Ui.All<Button>(f).Any(b => b.Text == "Yes") ? "Yes" : "OK"); };
+        using (var ui = new Ui(args[0] == "wrong" ? Type("bad", "OK") : args[0] == "cancel" ? Type("", "Cancel") : print, print))
         using (Start())
         {
             return 0;
@@ -154,6 +157,16 @@ public class PririNixTests
         {
             Assert.Equal("次のモジュールはロードに失敗しました。brokenHe said that I was crazy, but look at me now!!", ui.Shown.Single());
             Assert.Equal(2, main.moduleList.Count);
+        }
+
+        // A file that is no .NET assembly is listed too, and the other tabs still open.
+        File.Delete(options.OutputAssembly);
+        File.WriteAllText(Path.Combine(Config.MODULE_PATH, "junk.dll"), "junk");
+        using (var ui = new Ui("OK"))
+        using (var main = Start())
+        {
+            Assert.Equal("次のモジュールはロードに失敗しました。junkHe said that I was crazy, but look at me now!!", ui.Shown.Single());
+            Assert.Equal(new[] { "About", "Config" }, Ui.Field<TabControl>(main, "tabControl1").TabPages.Cast<TabPage>().Select(t => t.Text));
         }
     }
 

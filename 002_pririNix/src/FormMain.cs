@@ -77,6 +77,12 @@ namespace pririNix
                 }
                 catch (Exception)
                 {
+                    // パスワードが登録されていれば認証できないため終了
+                    if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_IV_NAME, Config.INI_FILE, out _))
+                    {
+                        MessageBox.Show("暗号キーまたはパスワードの読み込みに失敗しました。終了します。");
+                        Environment.Exit(-1);
+                    }
                     if (MessageBox.Show("暗号キーまたはパスワードの読み込みに失敗しました。続行しますか？", "認証エラー", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.No)
                     {
                         Application.Exit();
@@ -102,10 +108,10 @@ namespace pririNix
                 {
                     string moduleName = Path.GetFileNameWithoutExtension(file);
 
-                    Assembly assembly = Assembly.LoadFile(file);
                     string fullName = string.Format("pririNix.{0}.c{0}", moduleName);
                     try
                     {
+                        Assembly assembly = Assembly.LoadFile(file);
                         foreach (Type t in assembly.GetTypes())
                         {
                             if (t.IsClass && !t.IsNotPublic && (t.FullName).Equals(fullName))
@@ -201,6 +207,7 @@ namespace pririNix
                             Rectangle r = e.Bounds;
 
                             e.Graphics.FillRectangle(bs, r.X + 4, r.Y + 0, r.Width - 4, r.Height);
+                            bs.Dispose();
 
                             SizeF sizeF = e.Graphics.MeasureString(tabControl1.TabPages[e.Index].Text, e.Font);
 
@@ -220,6 +227,7 @@ namespace pririNix
                             Rectangle r = e.Bounds;
 
                             e.Graphics.FillRectangle(bs, r.X, r.Y - 0, r.Width, r.Height + 6);
+                            bs.Dispose();
 
                             SizeF sizeF = e.Graphics.MeasureString(tabControl1.TabPages[e.Index].Text, e.Font);
 
@@ -309,6 +317,7 @@ namespace pririNix
                     {
                         pp.Kill();
                     }
+                    pp.Dispose();
                 }
             }
         }
