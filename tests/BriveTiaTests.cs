@@ -70,6 +70,12 @@ public class BriveTiaTests : IDisposable
         return path;
     }
 
+    string NoPng()
+    {
+        File.WriteAllText(Path.Combine(dir, "x.png"), "no png");
+        return Path.Combine(dir, "x.png");
+    }
+
     static byte[] BE(uint v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
 
     static void Chunk(Stream o, string type, byte[] data)
@@ -103,7 +109,7 @@ public class BriveTiaTests : IDisposable
     public void TheImageButtonShowsAPngUpTo256x96AndDropsALargerOne()
     {
         using (Form f = Module())
-        using (var ui = new Ui(Pick(Png("a.png", 256, 96)), Pick(Png("b.png", 257, 96)), "OK", Pick(Png("c.png", 256, 97)), "OK"))
+        using (var ui = new Ui(Pick(Png("a.png", 256, 96)), Pick(Png("b.png", 257, 96)), "OK", Pick(Png("c.png", 256, 97)), "OK", Pick(NoPng()), "OK", Pick(Path.Combine(dir, "a.png"))))
         {
             var box = Ui.Field<PictureBox>(f, "pbxCard");
             Ui.Call(f, "btnUploadPNG_Click");
@@ -112,7 +118,12 @@ public class BriveTiaTests : IDisposable
             Assert.Null(box.Image);
             Assert.Null(Ui.Field<object>(f, "bitmap"));
             Ui.Call(f, "btnUploadPNG_Click");
-            Assert.Equal(new[] { "Open", "Open", "34", "Open", "34" }, ui.Shown);
+            Ui.Call(f, "btnUploadPNG_Click");
+            Assert.Null(box.Image);
+            // A PNG that another program holds open for writing still loads.
+            using (new FileStream(Path.Combine(dir, "a.png"), FileMode.Open, FileAccess.ReadWrite, FileShare.Read)) Ui.Call(f, "btnUploadPNG_Click");
+            Assert.Equal(new Size(256, 96), box.Image.Size);
+            Assert.Equal(new[] { "Open", "Open", "34", "Open", "34", "Open", "237", "Open" }, ui.Shown);
         }
     }
 
@@ -120,13 +131,14 @@ public class BriveTiaTests : IDisposable
     public void TheCardButtonReadsCardidAndNameOrGivesItsMessage()
     {
         using (Form f = Module())
-        using (var ui = new Ui(Pick(Png("card.png", 8, 8, "name", "Hero", "cardid", "1234")), Pick(Png("half.png", 8, 8, "cardid", "7"))))
+        using (var ui = new Ui(Pick(Png("card.png", 8, 8, "name", "Hero", "cardid", "1234")), Pick(Png("half.png", 8, 8, "cardid", "7")), "OK", Pick(NoPng())))
         {
             Ui.Call(f, "btnUploadCard_Click");
             Assert.Equal("1234", Ui.Field<TextBox>(f, "txtCardId").Text);
             Assert.Equal("Hero", Ui.Field<TextBox>(f, "txtName").Text);
             Ui.Call(f, "btnUploadCard_Click");
-            Assert.Equal(new[] { "Open", "Open", "148" }, ui.Shown);
+            Ui.Call(f, "btnUploadCard_Click");
+            Assert.Equal(new[] { "Open", "Open", "148", "Open", "148" }, ui.Shown);
         }
     }
 
@@ -194,12 +206,16 @@ public class BriveTiaTests : IDisposable
     {
         string reference = Path.Combine(dir, "ref.png");
         using (Form f = Loaded(name))
-        using (new Ui(Pick(Link("pngquant.exe")), "OK"))
+        using (var ui = new Ui(Pick(Link("pngquant.exe")), "OK", "OK"))
         {
             Ui.Call(f, "btnUploadPngQuant_Click");
             Ui.Field<CheckBox>(f, "chk32Bit").Checked = true;
             Ui.Call(f, "btnGenerate_Click");
             Process.Start("/usr/bin/pngquant", $"--speed 1 --nofs \"{Path.Combine(dir, "img.png")}\" --output \"{reference}\"").WaitForExit();
+            // Once the picked file is gone pngquant fails, and Generate says so.
+            File.Delete(Path.Combine(dir, "img.png"));
+            Ui.Call(f, "btnGenerate_Click");
+            Assert.Contains("Could not find file", ui.Shown[2]);
         }
         using (var saved = new Bitmap(Assert.Single(Saved())))
         using (var quantized = new Bitmap(reference))

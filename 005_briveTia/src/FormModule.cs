@@ -76,6 +76,13 @@ namespace briveTia
 
 					this.bitmap = ReadBitmapFromFile(openFileDialog.FileName);
 
+					// A file that is no readable PNG leaves no image, as before any upload.
+					if (this.bitmap == null)
+					{
+						DialogResult result = MessageBox.Show(Locale.ReplaceTags(237));
+						return;
+					}
+
 					if (bitmap.Bitmap.Size.Width > MAX_WIDTH || bitmap.Bitmap.Size.Height > MAX_HEIGHT)
 					{
 						this.bitmap.Bitmap.Dispose();
@@ -102,6 +109,13 @@ namespace briveTia
 					PNGBitmap bitmap = ReadBitmapFromFile(openFileDialog.FileName);
 					bool foundCardId = false;
 					bool foundName = false;
+
+					// A file that is no readable PNG holds neither keyword.
+					if (bitmap == null)
+					{
+						DialogResult result = MessageBox.Show(Locale.ReplaceTags(148));
+						return;
+					}
 
 					// A keyword found in this card replaces the stored chunk; a keyword missing
 					// here leaves any chunk from an earlier card in place.
@@ -142,8 +156,9 @@ namespace briveTia
 		/// </summary>
 		private PNGBitmap ReadBitmapFromFile(string filePath)
 		{
-			// The stream is closed whether or not parsing succeeds.
-			FileStream fs = new FileStream(filePath, FileMode.Open);
+			// The stream is closed whether or not parsing succeeds. Reading only, it opens a read-only file
+			// and one that another program holds open for writing.
+			FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
 			PNGBitmap bitmap = null;
 
@@ -270,6 +285,7 @@ namespace briveTia
 					// starts again from the originally picked file.
 					this.bitmap = ReadBitmapFromFile(tempPath);
 					File.Delete(tempPath);
+					File.Delete(Path.ChangeExtension(tempPath, ".tmp"));
 
 					// Preview picture
 					this.pbxCard.Image = this.bitmap.Bitmap;
@@ -289,7 +305,10 @@ namespace briveTia
 
 				MessageBox.Show("File saved to " + cardDirectory);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+			}
 		}
 
 		/// <summary>
