@@ -75,8 +75,8 @@ public class NortevikServerStateTests : IDisposable
                 Assert.True(Ui.WaitFor(() => run.Text == "Connect" && !worker.IsBusy));
                 Clock("clock-offset", offset.ToString());
                 Ui.Call(f, "btn_run_Click");
-                // The Date header has whole seconds; the round trip is added to it.
-                Assert.True(Ui.WaitFor(() => Math.Abs(Ui.Field<TimeSpan>(f, "_diff").TotalSeconds - offset - 0.5) < 1.5), offset.ToString());
+                // The Date header has whole seconds, so the offset comes back up to a second short.
+                Assert.True(Ui.WaitFor(() => Math.Abs(Ui.Field<TimeSpan>(f, "_diff").TotalSeconds - offset + 0.5) < 1), offset.ToString());
             }
         }
     }

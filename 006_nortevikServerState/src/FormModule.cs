@@ -114,15 +114,17 @@ namespace nortevikServerState
                 DateTime dateTime1 = DateTime.Now;
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 DateTime dateTime2 = DateTime.Now;
-                DateTime d = Convert.ToDateTime(response.Headers["Date"].ToString());
-                // The connection goes back to the pool; an open response holds one of the two per host.
+                // The connection goes back to the pool, even when the Date header is missing or
+                // unreadable; an open response holds one of the two per host. The headers stay readable.
                 response.Close();
-                // The whole round trip is added to the server time, and the result is compared
-                // with the send moment. For example, a request sent at 12:00:00.000, a reply at
-                // 12:00:00.400 and a Date header of 12:00:05 give d = 12:00:05.400 and _diff = 5.4
-                // s. The header has only whole-second resolution.
-                d = d.AddTicks(dateTime2.Ticks - dateTime1.Ticks);
-                _diff = (d - dateTime1);
+                DateTime d = Convert.ToDateTime(response.Headers["Date"].ToString());
+                // The server stamped the header about half the round trip before the reply arrived,
+                // so half of it is added, and the result is compared with the reply moment. For
+                // example, a request sent at 12:00:00.000, a reply at 12:00:00.400 and a Date header
+                // of 12:00:05 give d = 12:00:05.200 and _diff = 4.8 s. The header has only
+                // whole-second resolution.
+                d = d.AddTicks((dateTime2.Ticks - dateTime1.Ticks) / 2);
+                _diff = (d - dateTime2);
                 _connect = true;
             }
             catch
