@@ -106,10 +106,10 @@ namespace nortevikWindow {
             // After every reload no row is selected. The user must pick a row again before Set.
             LV1.SelectedItems.Clear();
 
-            // Process.StartTime throws for a process that has exited or cannot be queried. Such an
-            // exception ends the whole listing and reaches the caller.
+            // Process.StartTime throws for a process that has exited or cannot be queried; such a
+            // process is listed last, with no start time.
             var processes = Process.GetProcessesByName("TargetProcess")
-                .OrderBy(p => p.StartTime)
+                .OrderBy(p => StartTimeOf(p) ?? DateTime.MaxValue)
                 .ToList();
 
             LV1.Items.Clear();
@@ -136,7 +136,7 @@ namespace nortevikWindow {
                 var item = new ListViewItem((i + 1).ToString());
                 item.SubItems.Add(processes[i].MainWindowTitle);
                 item.SubItems.Add(processes[i].Id.ToString());
-                item.SubItems.Add(processes[i].StartTime.ToString("yyyy/MM/dd HH:mm:ss"));
+                item.SubItems.Add(StartTimeOf(processes[i])?.ToString("yyyy/MM/dd HH:mm:ss"));
                 item.SubItems.Add(size.Width.ToString());
                 item.SubItems.Add(size.Height.ToString());
                 item.SubItems.Add(point.X.ToString());
@@ -146,6 +146,18 @@ namespace nortevikWindow {
             }
 
             LV1.EndUpdate();
+            processes.ForEach(p => p.Dispose());
+        }
+
+        /// <summary>
+        /// 起動日時（取得できなければ null）
+        /// </summary>
+        private static DateTime? StartTimeOf(Process process) {
+            try {
+                return process.StartTime;
+            } catch {
+                return null;
+            }
         }
 
         #endregion
@@ -170,6 +182,7 @@ namespace nortevikWindow {
                 }
 
                 TxtProcessId.Text = ret.Id.ToString();
+                ret.Dispose();
             }
         }
 
