@@ -98,11 +98,11 @@ namespace nortevikBackup
                             byte[] b = Encoding.GetEncoding(B.h932).GetBytes(zipFile.Comment);
                             string sBk_string = Encoding.Default.GetString(b);
                             string separator = B.hhyphen;
-                            int pos = sBk_string.IndexOf(separator);
+                            int pos = sBk_string.LastIndexOf(separator);
                             string[] sCmnt = new string[2];
-                            // The comment is split at the first separator: the user's text comes
-                            // before it and the creation date after it, matching how
-                            // save_database_Click builds it.
+                            // The comment is split at the last separator: the user's text, which
+                            // may hold the separator itself, comes before it and the creation date
+                            // after it, matching how save_database_Click builds it.
                             sCmnt[0] = sBk_string.Substring(0, pos);
                             sCmnt[1] = sBk_string.Substring(pos + separator.Length, sBk_string.Length - pos - separator.Length);
                             int rowIndex = dgv_index.Rows.Add();
