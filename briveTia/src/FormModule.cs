@@ -79,7 +79,7 @@ namespace briveTia
 					// A file that is no readable PNG leaves no image, as before any upload.
 					if (this.bitmap == null)
 					{
-						DialogResult result = MessageBox.Show(Locale.ReplaceTags(237));
+						MessageBox.Show(Locale.ReplaceTags(237));
 						return;
 					}
 
@@ -88,7 +88,7 @@ namespace briveTia
 						this.bitmap.Bitmap.Dispose();
 						this.bitmap = null;
 
-						DialogResult result = MessageBox.Show(string.Format(Locale.ReplaceTags(34), MAX_WIDTH, MAX_HEIGHT));
+						MessageBox.Show(string.Format(Locale.ReplaceTags(34), MAX_WIDTH, MAX_HEIGHT));
 						return;
 					}
 
@@ -113,7 +113,7 @@ namespace briveTia
 					// A file that is no readable PNG holds neither keyword.
 					if (bitmap == null)
 					{
-						DialogResult result = MessageBox.Show(Locale.ReplaceTags(148));
+						MessageBox.Show(Locale.ReplaceTags(148));
 						return;
 					}
 
@@ -141,7 +141,7 @@ namespace briveTia
 
 					if (!(foundName && foundCardId))
 					{
-						DialogResult result = MessageBox.Show(Locale.ReplaceTags(148));
+						MessageBox.Show(Locale.ReplaceTags(148));
 					}
 
 					// Only the chunk objects are kept; the image of the read card is not needed.
@@ -191,12 +191,12 @@ namespace briveTia
 			}
 			else if (this.pbxCard.Image.Size.Width > MAX_WIDTH || this.pbxCard.Image.Size.Height > MAX_HEIGHT)
 			{
-				DialogResult result = MessageBox.Show(string.Format(Locale.ReplaceTags(34), MAX_WIDTH, MAX_HEIGHT));
+				MessageBox.Show(string.Format(Locale.ReplaceTags(34), MAX_WIDTH, MAX_HEIGHT));
 				return;
 			}
 			else if (this.zCardId == null || this.zName == null)
 			{
-				DialogResult result = MessageBox.Show(string.Format(Locale.ReplaceTags(304)));
+				MessageBox.Show(string.Format(Locale.ReplaceTags(304)));
 				return;
 			}
 
@@ -330,7 +330,7 @@ namespace briveTia
 					else
 					{
 						this.lbl32BitStatus.Text = "Wrong pngquant package.";
-						DialogResult result = MessageBox.Show(Locale.ReplaceTags(856));
+						MessageBox.Show(Locale.ReplaceTags(856));
 					}
 				}
 			}

@@ -76,7 +76,7 @@ namespace nortevikBackup
             {
                 // With no backup folder yet, one placeholder row carries only the message, in the
                 // comment column.
-                int rowIndex = dgv_index.Rows.Add();
+                dgv_index.Rows.Add();
                 int lastRowIndex = dgv_index.Rows.Count - 1;
                 dgv_index[3, lastRowIndex].Value = B.hテストシーンきくき;
             }
@@ -105,7 +105,7 @@ namespace nortevikBackup
                             // after it, matching how save_database_Click builds it.
                             sCmnt[0] = sBk_string.Substring(0, pos);
                             sCmnt[1] = sBk_string.Substring(pos + separator.Length, sBk_string.Length - pos - separator.Length);
-                            int rowIndex = dgv_index.Rows.Add();
+                            dgv_index.Rows.Add();
                             int lastRowIndex = dgv_index.Rows.Count - 1;
                             // The number shown is the file's position in this listing, not the
                             // number in its file name, so it shifts after a delete.
@@ -163,7 +163,7 @@ namespace nortevikBackup
                             // Entry names are relative to appData, which lets open_Click extract
                             // everything straight into appData and land each file where it came
                             // from.
-                            var we = zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, searchDir, fe.Name)));
+                            zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, searchDir, fe.Name)));
                         }
                     }
 
@@ -175,7 +175,7 @@ namespace nortevikBackup
                         {
                             b = Encoding.Default.GetBytes(Path.Combine(B.hエコー未満7分から, fe.Name));
                             d = Encoding.GetEncoding(B.h932).GetString(b);
-                            var we = zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, searchDir, fe.Name)));
+                            zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, searchDir, fe.Name)));
                         }
                     }
                     string fileName = Config.FILE_SCRIPT;
@@ -183,14 +183,14 @@ namespace nortevikBackup
                     {
                         b = Encoding.Default.GetBytes(fileName);
                         d = Encoding.GetEncoding(B.h932).GetString(b);
-                        var we = zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, fileName)));
+                        zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, fileName)));
                     }
                     fileName = Config.FILE_DEFAULT;
                     if (File.Exists(Path.Combine(appData, fileName)))
                     {
                         b = Encoding.Default.GetBytes(fileName);
                         d = Encoding.GetEncoding(B.h932).GetString(b);
-                        var we = zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, fileName)));
+                        zip.AddEntry(d, File.ReadAllBytes(Path.Combine(appData, fileName)));
                     }
 
                     searchDir = B.hミクマス_が_1;
@@ -207,7 +207,7 @@ namespace nortevikBackup
                             // folder, and their entry names keep the folder name as a prefix.
                             b = Encoding.Default.GetBytes(string.Format(B.hペ4, searchDir, f.Name));
                             d = Encoding.GetEncoding(B.h932).GetString(b);
-                            var we = zip.AddEntry(d, File.ReadAllBytes(string.Format(B.hs_5, appData, searchDir, f.Name)));
+                            zip.AddEntry(d, File.ReadAllBytes(string.Format(B.hs_5, appData, searchDir, f.Name)));
                         }
                     }
 
@@ -217,32 +217,31 @@ namespace nortevikBackup
                     {
                         // コメント、作成日
                         byte[] bytes = Encoding.Default.GetBytes(txt_Comment.Text.Trim() + B.hhyphen + DateTime.Now.ToString(B.hyyyyMdHms));
-                        string comment = Encoding.GetEncoding(B.h932).GetString(bytes);
-                        zip.Comment = comment;
+                        zip.Comment = Encoding.GetEncoding(B.h932).GetString(bytes);
                         // The slot is chosen only after all files are collected, just before
                         // saving, so a failed collection uses up no number.
                         string fullPath = getFullpath();
                         if (fullPath.Length < 1)
                         {
-                            var result = MessageBox.Show(B.hん注文番号の自動生成に失敗しました);
+                            MessageBox.Show(B.hん注文番号の自動生成に失敗しました);
                         }
                         else
                         {
                             // バックアップフォルダを作成
                             if (!Directory.Exists(backupdir))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(backupdir);
+                                Directory.CreateDirectory(backupdir);
                             }
                             // The folder must exist first, because getFullpath only checks for
                             // files and Save writes into backupdir.
                             zip.Save(fullPath);
 
-                            var result2 = MessageBox.Show(B.hした___プレイ中);
+                            MessageBox.Show(B.hした___プレイ中);
                         }
                     }
                     else
                     {
-                        var result = MessageBox.Show(B.hnotPath);
+                        MessageBox.Show(B.hnotPath);
                     }
 
                 }
@@ -251,7 +250,7 @@ namespace nortevikBackup
 
             catch (Exception ex)
             {
-                var result = MessageBox.Show(B.hエラー有り + ex.Message);
+                MessageBox.Show(B.hエラー有り + ex.Message);
             }
             // グリッドの更新
             grid_reload();
@@ -297,7 +296,7 @@ namespace nortevikBackup
             {
                 using (new pririNix.CenterWinDialog(this))
                 {
-                    var result = MessageBox.Show(B.hNO___T_E_5);
+                    MessageBox.Show(B.hNO___T_E_5);
                 }
                 return;
             }
@@ -309,18 +308,18 @@ namespace nortevikBackup
                     File.Delete(fullPath);
                     // グリッドの更新
                     grid_reload();
-                    var result = MessageBox.Show(B.hしの);
+                    MessageBox.Show(B.hしの);
                 }
                 else
                 {
                     // The row exists but its file is gone from disk; nothing is deleted and the
                     // list is not reloaded.
-                    var result = MessageBox.Show(B.hし8月28日);
+                    MessageBox.Show(B.hし8月28日);
                 }
             }
             catch (Exception ex)
             {
-                var result = MessageBox.Show(B.hエラー有り + ex.Message);
+                MessageBox.Show(B.hエラー有り + ex.Message);
             }
         }
 
@@ -333,7 +332,7 @@ namespace nortevikBackup
             {
                 using (new pririNix.CenterWinDialog(this))
                 {
-                    var result = MessageBox.Show(B.hNO___T_E_6);
+                    MessageBox.Show(B.hNO___T_E_6);
                 }
                 return;
             }
@@ -354,7 +353,7 @@ namespace nortevikBackup
                         // from the archive are left as they are.
                         zip.ExtractAll(appData, ExtractExistingFileAction.OverwriteSilently);
                     }
-                    var result = MessageBox.Show(B.hしたんだ);
+                    MessageBox.Show(B.hしたんだ);
                 }
 
             }

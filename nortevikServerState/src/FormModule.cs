@@ -166,7 +166,7 @@ namespace nortevikServerState
             string mabiclient_conf = $"{Config.MABI_CONFIG.MabinogiDir}MabiClient.conf";
             if (!File.Exists(mabiclient_conf))
             {
-                using (var d = new CenterWinDialog(this))
+                using (new CenterWinDialog(this))
                     MessageBox.Show("Mabinogi client not detected. Play at least once before applying.", "NORTEVIK");
                 return;
             }
@@ -185,19 +185,19 @@ namespace nortevikServerState
                         writer.Write(height);
                     }
                     f.Close();
-                    using (var d = new CenterWinDialog(this))
+                    using (new CenterWinDialog(this))
                         MessageBox.Show("Resolution applied.", "Done");
                 }
                 else
                 {
-                    using (var d = new CenterWinDialog(this))
+                    using (new CenterWinDialog(this))
                         MessageBox.Show("Invalid resolution input.", "NORTEVIK");
                     textBoxY.Focus();
                 }
             }
             catch (Exception ex)
             {
-                using (var d = new CenterWinDialog(this))
+                using (new CenterWinDialog(this))
                     MessageBox.Show("Failed applying resolution.\n" + ex.Message, "NORTEVIK");
             }
         }

@@ -227,8 +227,7 @@ namespace nortevikWindow {
                         ret.MainWindowHandle,
                         TxtWinTitle.Text);
 
-                    var screen = Screen.PrimaryScreen.WorkingArea;
-                    var sc = screen.Size;
+                    var sc = Screen.PrimaryScreen.WorkingArea.Size;
 
                     if (RdoHanNOIDO.Checked) {
                         // The layout is based on the primary screen's working area. For example, a
@@ -306,7 +305,7 @@ namespace nortevikWindow {
                 SaveParamValues();
                 CreateListView();
             } catch (Exception exception) {
-                var dlgResult = MessageBox.Show(exception.Message);
+                MessageBox.Show(exception.Message);
             }
         }
 

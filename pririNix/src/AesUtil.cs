@@ -7,10 +7,6 @@ namespace pririNix
 {
     public class AesUtil
     {
-        public AesUtil()
-        {
-        }
-
         public static string AESDecrypt256(string InputText, string key)
         {
             RijndaelManaged rijndaelManaged = new RijndaelManaged();
@@ -38,9 +34,7 @@ namespace pririNix
             memoryStream.Close();
             cryptoStream.Close();
 
-            string decryptedData = Encoding.Unicode.GetString(plainText, 0, decryptedCount);
-
-            return decryptedData;
+            return Encoding.Unicode.GetString(plainText, 0, decryptedCount);
         }
 
         public static string AESEncrypt256(string InputText, string key)
@@ -66,9 +60,7 @@ namespace pririNix
             memoryStream.Close();
             cryptoStream.Close();
 
-            string encryptedData = Convert.ToBase64String(cipherBytes);
-
-            return encryptedData;
+            return Convert.ToBase64String(cipherBytes);
         }
     }
 }

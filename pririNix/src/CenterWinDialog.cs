@@ -84,7 +84,7 @@ namespace pririNix
         {
             // only "#32770" class (not is no-static msgbox) is target
             StringBuilder buf = new StringBuilder(260);
-            int length = GetClassName(hWnd, buf, buf.Capacity);
+            GetClassName(hWnd, buf, buf.Capacity);
             // Message boxes use the dialog class "#32770". Returning true moves on to the next
             // window.
             if (buf.ToString() != "#32770")
@@ -100,10 +100,10 @@ namespace pririNix
 
             // The box keeps its size and is centred on the owner. With owner Left 100, Width 800
             // and a box 300 wide, x = 100 + (800 - 300) / 2 = 350.
-            bool r = GetWindowRect(hWnd, out rectMsgbox);
+            GetWindowRect(hWnd, out rectMsgbox);
 
             // move msgbox
-            bool s = MoveWindow(hWnd,
+            MoveWindow(hWnd,
                 rectDlg.Left + (rectDlg.Width - (rectMsgbox.Right - rectMsgbox.Left)) / 2,
                 rectDlg.Top + (rectDlg.Height - (rectMsgbox.Bottom - rectMsgbox.Top)) / 2,
                 rectMsgbox.Right - rectMsgbox.Left,

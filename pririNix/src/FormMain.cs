@@ -43,7 +43,7 @@ namespace pririNix
                     {
                         // 暗号キーがINIからなければキー登録 ※初回起動時
                         FormSetKey setKey = new FormSetKey();
-                        DialogResult result1 = setKey.ShowDialog();
+                        setKey.ShowDialog();
                     }
 
                     // INIファイルからパスワードを取得
@@ -62,7 +62,7 @@ namespace pririNix
                                 {
                                     if (!(iPw.Equals(AesUtil.AESDecrypt256(pwCrypt, Config.KEY_USER))))
                                     {
-                                        DialogResult result2 = MessageBox.Show("パスワードが違います。終了します。");
+                                        MessageBox.Show("パスワードが違います。終了します。");
                                         Environment.Exit(-1);
                                     }
                                 }
@@ -92,7 +92,7 @@ namespace pririNix
                 if (!Directory.Exists(Config.MODULE_PATH))
                 {
                     // モジュールフォルダ作成
-                    DirectoryInfo di = Directory.CreateDirectory(Config.MODULE_PATH);
+                    Directory.CreateDirectory(Config.MODULE_PATH);
                 }
 
                 // ファイル一覧取得
@@ -100,7 +100,7 @@ namespace pririNix
                 if (files.Length < 1)
                 {
                     // ダイアログ表示
-                    DialogResult result = MessageBox.Show("適切なモジュールがありません。" + Environment.NewLine + "アプリケーションフォルダー配下にモジュール（dll）をコピーしてください。", Const.PROC_NAME, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("適切なモジュールがありません。" + Environment.NewLine + "アプリケーションフォルダー配下にモジュール（dll）をコピーしてください。", Const.PROC_NAME, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
 
                 string errModuleName = string.Empty;
@@ -150,7 +150,7 @@ namespace pririNix
 
                 if (!string.IsNullOrWhiteSpace(errModuleName))
                 {
-                    DialogResult result = MessageBox.Show(string.Format("次のモジュールはロードに失敗しました。{0}He said that I was crazy, but look at me now!!", errModuleName), "ロードエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(string.Format("次のモジュールはロードに失敗しました。{0}He said that I was crazy, but look at me now!!", errModuleName), "ロードエラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
                 Dictionary<nortevikCommon, int> moduleSet = new Dictionary<nortevikCommon, int>();
@@ -186,7 +186,7 @@ namespace pririNix
             }
             catch (Exception err)
             {
-                DialogResult result = MessageBox.Show(err.Message, "初期化エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(err.Message, "初期化エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -240,7 +240,7 @@ namespace pririNix
             }
             catch (Exception err)
             {
-                DialogResult result = MessageBox.Show(err.Message, "ERROR: ControlGroup_DrawItem", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(err.Message, "ERROR: ControlGroup_DrawItem", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

@@ -21,7 +21,7 @@ namespace pririNix
             StringBuilder sb = new StringBuilder(255);
             // Values longer than the 255-character buffer are cut short. A missing key yields the
             // empty default.
-            int i = GetPrivateProfileString(Section, Key, "", sb, 255, iniPath);
+            GetPrivateProfileString(Section, Key, "", sb, 255, iniPath);
 
             return sb.ToString();
         }
@@ -35,7 +35,7 @@ namespace pririNix
 
         public static void SetIniValue(string Section, string Key, string Value, string iniPath)
         {
-            long i = WritePrivateProfileString(Section, Key, Value, iniPath);
+            WritePrivateProfileString(Section, Key, Value, iniPath);
         }
     }
 }
