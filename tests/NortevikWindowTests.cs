@@ -44,7 +44,7 @@ public class NortevikWindowTests : IDisposable
     }
 
     static ListViewItem Row(Form form, Process p) =>
-        Ui.Field<ListView>(form, "LV1").Items.Cast<ListViewItem>().FirstOrDefault(i => i.SubItems[2].Text == p.Id.ToString());
+        Ui.Field<ListView>(form, "ListViewProcess").Items.Cast<ListViewItem>().FirstOrDefault(i => i.SubItems[2].Text == p.Id.ToString());
 
     static TextBox Box(Form form, string name) => Ui.Field<TextBox>(form, name);
 
@@ -71,7 +71,7 @@ public class NortevikWindowTests : IDisposable
                 Assert.Null(Row(form, second));
                 Ui.Call(form, "ButtonReLoadWindow_Click");
                 var row = Row(form, second);
-                var items = Ui.Field<ListView>(form, "LV1").Items;
+                var items = Ui.Field<ListView>(form, "ListViewProcess").Items;
                 Assert.Equal((row.Index + 1).ToString(), row.SubItems[0].Text);
                 Assert.Equal(second.StartTime.ToString("yyyy/MM/dd HH:mm:ss"), row.SubItems[3].Text);
                 Assert.Equal(new[] { "0", "0", "0", "0" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(4).Select(s => s.Text));
@@ -115,7 +115,7 @@ public class NortevikWindowTests : IDisposable
             Box(form, "TxtTaniY").Text = "20";
             Ui.Call(form, "ButtonSetWindow_Click");
             Assert.Empty(ui.Shown);
-            Assert.Empty(Ui.Field<ListView>(form, "LV1").SelectedItems);
+            Assert.Empty(Ui.Field<ListView>(form, "ListViewProcess").SelectedItems);
             Assert.NotNull(Row(form, target));
         }
         Assert.Equal("WINSIZE", Saved("WindowType"));

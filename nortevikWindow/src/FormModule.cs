@@ -82,17 +82,17 @@ namespace nortevikWindow {
         /// </summary>
         private void SetListViewColumns() {
             // GetProcess reads the process ID from SubItems[2], so the ID column must stay third.
-            LV1.View = View.Details;
-            LV1.FullRowSelect = true;
-            LV1.Columns.Add("No", 30);
-            LV1.Columns.Add("タイトル", 100);
-            LV1.Columns.Add("ID", 70);
-            LV1.Columns.Add("起動日時", 150);
-            LV1.Columns.Add("幅", 70);
-            LV1.Columns.Add("高さ", 70);
-            LV1.Columns.Add("X", 70);
-            LV1.Columns.Add("Y", 70);
-            LV1.MultiSelect = false;
+            ListViewProcess.View = View.Details;
+            ListViewProcess.FullRowSelect = true;
+            ListViewProcess.Columns.Add("No", 30);
+            ListViewProcess.Columns.Add("タイトル", 100);
+            ListViewProcess.Columns.Add("ID", 70);
+            ListViewProcess.Columns.Add("起動日時", 150);
+            ListViewProcess.Columns.Add("幅", 70);
+            ListViewProcess.Columns.Add("高さ", 70);
+            ListViewProcess.Columns.Add("X", 70);
+            ListViewProcess.Columns.Add("Y", 70);
+            ListViewProcess.MultiSelect = false;
         }
 
         #endregion
@@ -104,7 +104,7 @@ namespace nortevikWindow {
         /// </summary>
         private void CreateListView() {
             // After every reload no row is selected. The user must pick a row again before Set.
-            LV1.SelectedItems.Clear();
+            ListViewProcess.SelectedItems.Clear();
 
             // Process.StartTime throws for a process that has exited or cannot be queried; such a
             // process is listed last, with no start time.
@@ -112,8 +112,8 @@ namespace nortevikWindow {
                 .OrderBy(p => StartTimeOf(p) ?? DateTime.MaxValue)
                 .ToList();
 
-            LV1.Items.Clear();
-            LV1.BeginUpdate();
+            ListViewProcess.Items.Clear();
+            ListViewProcess.BeginUpdate();
 
             // The "No" column is 1-based and follows start-time order, not process ID.
             for (var i = 0; i < processes.Count; i++) {
@@ -142,10 +142,10 @@ namespace nortevikWindow {
                 item.SubItems.Add(point.X.ToString());
                 item.SubItems.Add(point.Y.ToString());
                 item.ImageIndex = 0;
-                LV1.Items.Add(item);
+                ListViewProcess.Items.Add(item);
             }
 
-            LV1.EndUpdate();
+            ListViewProcess.EndUpdate();
             processes.ForEach(p => p.Dispose());
         }
 
@@ -169,8 +169,8 @@ namespace nortevikWindow {
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void LV1_SelectedIndexChanged(object sender, EventArgs e) {
-            if (LV1.SelectedItems.Count > 0) {
+        private void ListViewProcess_SelectedIndexChanged(object sender, EventArgs e) {
+            if (ListViewProcess.SelectedItems.Count > 0) {
                 // Each time the selection changes, the process is looked up again by the ID shown
                 // in the row. If the process has since ended, a message appears and the ID box is
                 // left unchanged.
@@ -214,7 +214,7 @@ namespace nortevikWindow {
         /// <param name="e"></param>
         private void ButtonSetWindow_Click(object sender, EventArgs e) {
             try {
-                if (LV1.SelectedItems.Count > 0) {
+                if (ListViewProcess.SelectedItems.Count > 0) {
                     var ret = GetProcess(out var resultMessage);
 
                     if (ret == null) {
@@ -324,11 +324,11 @@ namespace nortevikWindow {
             resultMessage = string.Empty;
 
             try {
-                if (LV1.SelectedItems.Count > 0) {
-                    var index = LV1.SelectedItems[0].Index;
+                if (ListViewProcess.SelectedItems.Count > 0) {
+                    var index = ListViewProcess.SelectedItems[0].Index;
                     // An unparsable ID becomes -1, and GetProcessById then throws. That exception
                     // and an exited process both land in the catch below.
-                    var processId = int.TryParse(LV1.Items[index].SubItems[2].Text, out var id) ? id : -1;
+                    var processId = int.TryParse(ListViewProcess.Items[index].SubItems[2].Text, out var id) ? id : -1;
 
                     return Process.GetProcessById(processId);
                 }
@@ -351,7 +351,7 @@ namespace nortevikWindow {
         /// 値クリア処理
         /// </summary>
         private void ClearParamValues() {
-            LV1.SelectedItems.Clear();
+            ListViewProcess.SelectedItems.Clear();
             TxtWinTitle.Text = string.Empty;
             TxtProcessId.Text = string.Empty;
             TxtTaniWidth.Text = string.Empty;
@@ -469,7 +469,7 @@ namespace nortevikWindow {
         private TableLayoutPanel TableLayoutPanelMain;
         private GroupBox GroupBoxProcess;
         private Timer TimerMain;
-        private ListView LV1;
+        private ListView ListViewProcess;
         private Button ButtonReLoadWindow;
         private GroupBox GroupBoxSetting;
         private RadioButton RdoWINSIZE;
@@ -505,7 +505,7 @@ namespace nortevikWindow {
             components = new Container();
             TableLayoutPanelMain = new TableLayoutPanel();
             GroupBoxProcess = new GroupBox();
-            LV1 = new ListView();
+            ListViewProcess = new ListView();
             ButtonReLoadWindow = new Button();
             GroupBoxSetting = new GroupBox();
             TxtProcessId = new TextBox();
@@ -553,7 +553,7 @@ namespace nortevikWindow {
             //
             // GroupBoxProcess
             //
-            GroupBoxProcess.Controls.Add(LV1);
+            GroupBoxProcess.Controls.Add(ListViewProcess);
             GroupBoxProcess.Controls.Add(ButtonReLoadWindow);
             GroupBoxProcess.Dock = DockStyle.Fill;
             GroupBoxProcess.Location = new Point(3, 4);
@@ -565,16 +565,16 @@ namespace nortevikWindow {
             GroupBoxProcess.TabStop = false;
             GroupBoxProcess.Text = "プロセス一覧";
             //
-            // LV1
+            // ListViewProcess
             //
-            LV1.Dock = DockStyle.Fill;
-            LV1.Location = new Point(3, 20);
-            LV1.Margin = new Padding(3, 4, 3, 4);
-            LV1.Name = "LV1";
-            LV1.Size = new Size(372, 84);
-            LV1.TabIndex = 0;
-            LV1.UseCompatibleStateImageBehavior = false;
-            LV1.SelectedIndexChanged += LV1_SelectedIndexChanged;
+            ListViewProcess.Dock = DockStyle.Fill;
+            ListViewProcess.Location = new Point(3, 20);
+            ListViewProcess.Margin = new Padding(3, 4, 3, 4);
+            ListViewProcess.Name = "ListViewProcess";
+            ListViewProcess.Size = new Size(372, 84);
+            ListViewProcess.TabIndex = 0;
+            ListViewProcess.UseCompatibleStateImageBehavior = false;
+            ListViewProcess.SelectedIndexChanged += ListViewProcess_SelectedIndexChanged;
             //
             // ButtonReLoadWindow
             //
