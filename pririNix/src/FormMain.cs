@@ -47,7 +47,7 @@ namespace pririNix
                     }
 
                     // INIファイルからパスワードを取得
-                    if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_PW_NAME, Config.INI_FILE, out string pwCrypt))
+                    if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_SAVE_PW_NAME, Config.INI_FILE, out string pwCrypt))
                     {
                         string pwDec = AesUtil.AESDecrypt256(pwCrypt, Config.KEY_USER);
                         if (Const.INI_VALUE_OK.Equals(pwDec))
@@ -58,7 +58,7 @@ namespace pririNix
                             if (Utils.InputBox("パスワード認証", "ログインパスワードを入力してください。", ref iPw, '*') == DialogResult.OK)
                             {
                                 // INIファイルからパスワードを取得
-                                if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_IV_NAME, Config.INI_FILE, out pwCrypt))
+                                if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_USER_PW_NAME, Config.INI_FILE, out pwCrypt))
                                 {
                                     if (!(iPw.Equals(AesUtil.AESDecrypt256(pwCrypt, Config.KEY_USER))))
                                     {
@@ -78,7 +78,7 @@ namespace pririNix
                 catch (Exception)
                 {
                     // パスワードが登録されていれば認証できないため終了
-                    if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_IV_NAME, Config.INI_FILE, out _))
+                    if (IniUtil.TryGetValue(Const.NORTEVIK_SECTION_NAME, Const.NORTEVIK_USER_PW_NAME, Config.INI_FILE, out _))
                     {
                         MessageBox.Show("暗号キーまたはパスワードの読み込みに失敗しました。終了します。");
                         Environment.Exit(-1);
