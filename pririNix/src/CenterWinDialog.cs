@@ -43,7 +43,7 @@ namespace pririNix
         private Form mOwner;
 
         // preferred retries
-        private int pendingTimout;
+        private int retryCount;
 
         public CenterWinDialog(Form owner)
         {
@@ -56,7 +56,7 @@ namespace pririNix
         private void findDialog()
         {
             // After Dispose sets this to -1, queued searches do nothing.
-            if (pendingTimout < 0)
+            if (retryCount < 0)
             {
                 return;
             }
@@ -69,7 +69,7 @@ namespace pririNix
             // then queues itself again, up to 10 tries in all.
             if (EnumThreadWindows(GetCurrentThreadId(), checkProc, IntPtr.Zero))
             {
-                if (++pendingTimout < 10)
+                if (++retryCount < 10)
                 {
                     mOwner.BeginInvoke(new MethodInvoker(findDialog));
                 }
@@ -117,7 +117,7 @@ namespace pririNix
 
         public void Dispose()
         {
-            pendingTimout = -1;
+            retryCount = -1;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace pririNix
             StringBuilder sb = new StringBuilder(255);
             // Values longer than the 255-character buffer are cut short. A missing key yields the
             // empty default.
-            GetPrivateProfileString(Section, Key, "", sb, 255, iniPath);
+            GetPrivateProfileString(Section, Key, "", sb, sb.Capacity, iniPath);
 
             return sb.ToString();
         }
